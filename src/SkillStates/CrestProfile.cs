@@ -1,0 +1,18 @@
+using EntityStates;
+using RoR2;
+using RoR2.Audio;
+using UnityEngine;
+using UnityEngine.Networking;
+
+namespace HornetMod.Survivors.Hornet.SkillStates {
+    public struct CrestProfile {
+        public float damageCoefficient;
+        public float baseDuration;
+        public string hitboxGroup;
+        public int hits;
+        public bool doubleSilk;
+        public bool leech;
+        public float bonusCrit;
+        public bool wideSwing;
+    }
+}
