@@ -6,12 +6,6 @@ using UnityEngine.AddressableAssets;
 using R2API;
 using RoR2;
 using RoR2.Projectile;
-using UnityEngine.Events;
-using RoR2.UI;
-using EntityStates.Huntress;
-using RoR2.HudOverlay;
-using EntityStates.LemurianBruiser;
-using RoR2.Navigation;
 
 namespace HornetMod.Survivors.Hornet.Components
 {

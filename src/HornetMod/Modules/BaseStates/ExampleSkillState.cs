@@ -5,7 +5,6 @@
  */
 using EntityStates;
 using RoR2;
-using RoR2.Orbs;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 
