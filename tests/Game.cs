@@ -54,6 +54,7 @@ namespace HornetMod.Tests
             var body = Object.Instantiate(LegacyResourcesAPI.Load<GameObject>("Prefabs/CharacterBodies/CommandoBody"), position, Quaternion.identity).GetComponent<CharacterBody>();
             body.teamComponent.teamIndex = TeamIndex.Monster;
             body.baseCrit = 0f;
+            body.baseMaxHealth = body.healthComponent.health = 1000f;
             return body;
         }
 
