@@ -15,11 +15,13 @@ namespace HornetMod.Tests
     public abstract class Game
     {
         public static readonly List<string> log = new List<string>();
+        public static readonly string[] loadLog;
 
         static Game()
         {
             Application.logMessageReceived += (message, stackTrace, type) => log.Add(message);
             new GameObject("BepInEx_Manager").AddComponent<HornetPlugin>();
+            loadLog = log.ToArray();
         }
 
         protected Game()
