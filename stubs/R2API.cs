@@ -70,7 +70,7 @@ namespace R2API
         // a copy of the whole hierarchy that stays a prefab, out of the scene
         public static GameObject InstantiateClone(GameObject g, string nameToSet, bool registerNetwork = true)
         {
-            var clone = UnityEngine.Scene.Clone(g, false);
+            var clone = UnityEngine.Scene.Clone(g);
             clone.name = nameToSet;
             return clone;
         }

@@ -271,11 +271,6 @@ namespace RoR2
     {
         public enum FalloffModel { None, Linear, SweetSpot }
 
-        public struct Result
-        {
-            public int hitCount;
-        }
-
         public GameObject attacker, inflictor;
         public TeamIndex teamIndex;
         public Vector3 position;
@@ -285,17 +280,14 @@ namespace RoR2
         public DamageTypeCombo damageType;
         public AttackerFiltering attackerFiltering;
 
-        public Result Fire()
+        public void Fire()
         {
-            var result = new Result();
             foreach (var victim in HealthComponent.Targets(teamIndex).ToArray())
             {
                 if (attackerFiltering == AttackerFiltering.NeverHitSelf && victim.gameObject == attacker) continue;
                 if (Vector3.Distance(victim.body.corePosition, position) > radius) continue;
                 victim.TakeDamage(new DamageInfo { attacker = attacker, inflictor = inflictor, damage = baseDamage, crit = crit, position = victim.body.corePosition, procCoefficient = procCoefficient, damageType = damageType });
-                result.hitCount++;
             }
-            return result;
         }
     }
 
@@ -408,7 +400,6 @@ namespace RoR2
 
     public class ChildLocator : MonoBehaviour
     {
-        [Serializable]
         public struct NameTransformPair
         {
             public string name;
@@ -694,11 +685,10 @@ namespace RoR2
 
     public class RegisterAchievementAttribute : Attribute
     {
-        public readonly string identifier, unlockableRewardIdentifier;
+        public readonly string unlockableRewardIdentifier;
 
         public RegisterAchievementAttribute(string identifier, string unlockableRewardIdentifier, string prerequisiteAchievementIdentifier, uint lunarCoinReward, Type serverTrackerType = null)
         {
-            this.identifier = identifier;
             this.unlockableRewardIdentifier = unlockableRewardIdentifier;
         }
     }

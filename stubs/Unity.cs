@@ -44,7 +44,7 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public override bool Equals(object o) => o is Vector3 v && this == v;
         public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode();
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
+        public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2}, {z:F2})");
     }
 
     public struct Quaternion
@@ -233,17 +233,9 @@ namespace UnityEngine
             else o.destroyed = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            if (original is GameObject go) return (T)(Object)Scene.Clone(go, true);
-            var copy = (T)original.MemberwiseClone();
-            copy.destroyed = false;
-            return copy;
-        }
-
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            var copy = Scene.Clone(original, false);
+            var copy = Scene.Clone(original);
             copy.transform.position = position;
             copy.transform.rotation = rotation;
             Scene.Enter(copy);
@@ -268,7 +260,7 @@ namespace UnityEngine
             foreach (var behaviour in root.GetComponentsInChildren<MonoBehaviour>(true)) behaviour.Invoke("Awake");
         }
 
-        internal static GameObject Clone(GameObject source, bool enter)
+        internal static GameObject Clone(GameObject source)
         {
             var map = new Dictionary<Object, Object>();
             var copy = CopyTree(source, null, map);
@@ -276,7 +268,6 @@ namespace UnityEngine
             {
                 if (pair.Value is Component c && !(c is Transform)) Remap(c, map);
             }
-            if (enter) Enter(copy);
             return copy;
         }
 
@@ -368,8 +359,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() where T : class => components.OfType<T>().ToArray();
 
-        public T GetComponentInChildren<T>() where T : class => GetComponentsInChildren<T>().FirstOrDefault();
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) where T : class
         {
             var found = new List<T>(components.OfType<T>());
@@ -418,9 +407,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform root => parent ? parent.root : this;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public Transform Find(string n) => children.FirstOrDefault(c => c.gameObject.name == n);
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {

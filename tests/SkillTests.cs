@@ -65,7 +65,7 @@ namespace HornetMod.Tests
                 Hold(hornet, SkillSlot.Secondary, held);
                 int steps = 0, lastTick = 0;
                 float lost = 0f;
-                for (; weapon.state is ThreadStorm || steps < 2; steps++)
+                for (; steps < 200 && (weapon.state is ThreadStorm || steps < 2); steps++)
                 {
                     Step();
                     if (Lost(inside) == lost) continue;
@@ -170,13 +170,15 @@ namespace HornetMod.Tests
             Press(hornet, SkillSlot.Special);
             Step(60);
             var blasts = log.Select(l => Regex.Match(l, @"OmniExplosionVFXQuick at \((.+), (.+), (.+)\)")).Where(m => m.Success)
-                .Select(m => new Vector3(float.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value))).ToArray();
+                .Select(m => new Vector3(Parse(m.Groups[1]), Parse(m.Groups[2]), Parse(m.Groups[3]))).ToArray();
             Assert.Equal(12, blasts.Length);
             Assert.All(blasts, b => Assert.InRange(new Vector3(b.x, 0f, b.z).magnitude, 6.99f, 16.01f));
             Assert.All(blasts, b => Assert.Equal(0f, b.y));
             Assert.Contains(enemies, e => Lost(e) > 0f);
             Assert.All(enemies, e => Assert.Equal(0f, Lost(e) % 42f, 3));
         }
+
+        private static float Parse(Group group) => float.Parse(group.Value, System.Globalization.CultureInfo.InvariantCulture);
 
         [Fact]
         public void PaleNailsThrowsThreeOwnedNailsFifteenDegreesApart()

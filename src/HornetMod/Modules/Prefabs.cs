@@ -58,8 +58,8 @@ namespace HornetMod.Modules
         // the model's renderer infos, one per CustomRendererInfo and in the same order
         internal static CharacterModel SetupCharacterModel(GameObject model, CustomRendererInfo[] customInfos)
         {
-            CharacterModel characterModel = model.GetComponent<CharacterModel>() ?? model.AddComponent<CharacterModel>();
-            ChildLocator childLocator = model.GetComponent<ChildLocator>() ?? model.AddComponent<ChildLocator>();
+            CharacterModel characterModel = model.AddComponent<CharacterModel>();
+            ChildLocator childLocator = model.AddComponent<ChildLocator>();
 
             characterModel.baseRendererInfos = customInfos.Select(info => new CharacterModel.RendererInfo
             {
