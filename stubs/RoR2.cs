@@ -202,16 +202,13 @@ namespace RoR2
     public class DamageReport
     {
         public DamageInfo damageInfo;
-        public HealthComponent victim;
-        public CharacterBody attackerBody, victimBody;
+        public CharacterBody attackerBody;
         public float damageDealt;
 
         public DamageReport(DamageInfo damageInfo, HealthComponent victim, float damageDealt)
         {
             this.damageInfo = damageInfo;
-            this.victim = victim;
             this.damageDealt = damageDealt;
-            victimBody = victim.body;
             attackerBody = damageInfo.attacker ? damageInfo.attacker.GetComponent<CharacterBody>() : null;
         }
     }

@@ -15,7 +15,6 @@ namespace HornetMod.Modules.BaseStates
         protected float castEndTime;
         protected bool hasFired;
         protected bool isFiring;
-        protected bool hasExited;
 
         public override void OnEnter()
         {
@@ -45,7 +44,6 @@ namespace HornetMod.Modules.BaseStates
             if (isFiring && fixedAge >= castEndTime)
             {
                 isFiring = false;
-                hasExited = true;
                 OnCastExit();
             }
 
