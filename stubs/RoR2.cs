@@ -183,7 +183,7 @@ namespace RoR2
             }
             float amount = damageInfo.crit ? damageInfo.damage * 2f : damageInfo.damage;
             health = Math.Max(health - amount, 0f);
-            GlobalEventManager.onServerDamageDealt?.Invoke(new DamageReport(damageInfo, this, amount));
+            GlobalEventManager.onServerDamageDealt?.Invoke(new DamageReport(damageInfo, amount));
         }
 
         internal static IEnumerable<HealthComponent> Targets(TeamIndex attackerTeam) =>
@@ -205,7 +205,7 @@ namespace RoR2
         public CharacterBody attackerBody;
         public float damageDealt;
 
-        public DamageReport(DamageInfo damageInfo, HealthComponent victim, float damageDealt)
+        public DamageReport(DamageInfo damageInfo, float damageDealt)
         {
             this.damageInfo = damageInfo;
             this.damageDealt = damageDealt;
