@@ -59,7 +59,9 @@ namespace HornetMod.Modules
         internal static CharacterModel SetupCharacterModel(GameObject model, CustomRendererInfo[] customInfos)
         {
             CharacterModel characterModel = model.AddComponent<CharacterModel>();
-            ChildLocator childLocator = model.AddComponent<ChildLocator>();
+            // the model's own locator names the children that draw each pass
+            ChildLocator childLocator = model.GetComponent<ChildLocator>();
+            if (!childLocator) childLocator = model.AddComponent<ChildLocator>();
 
             characterModel.baseRendererInfos = customInfos.Select(info => new CharacterModel.RendererInfo
             {
