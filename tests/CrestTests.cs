@@ -31,6 +31,7 @@ namespace HornetMod.Tests
         public void EachCrestHitsByItsProfileAndWeavesSilk(string crest, float damage, int silk, float healed)
         {
             var hornet = SpawnHornet(primary: crest);
+            if (crest == "HornetWandererCrest") hornet.baseCrit = -25f; // cancels the crest's own +25% so that damage is exact
             hornet.healthComponent.health = 50f;
             var enemy = SpawnEnemy(new Vector3(0f, 0.5f, 1.5f));
             Press(hornet, SkillSlot.Primary);
