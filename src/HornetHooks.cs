@@ -44,13 +44,13 @@ namespace HornetMod.Survivors.Hornet
             }
             else if (DamageAPI.HasModdedDamageType(damageInfo, silkGainDamageType))
             {
-                HornetSilk.Add(report.attackerBody, 1);
+                HornetSilk.Add(report.attackerBody, HornetStaticValues.silkPerHit);
             }
             if (DamageAPI.HasModdedDamageType(damageInfo, beastLeechDamageType) && report.attackerBody.healthComponent)
             {
                 // Heals 10% of the damage actually dealt. For example, a 250 damage hit restores
                 // 25 health.
-                report.attackerBody.healthComponent.Heal(report.damageDealt * 0.1f, default);
+                report.attackerBody.healthComponent.Heal(report.damageDealt * HornetStaticValues.beastLeechFraction, default);
             }
         }
 
@@ -106,13 +106,13 @@ namespace HornetMod.Survivors.Hornet
             // Checks run in order: cooldown, then health, then cost. Silk is spent only once the
             // first two checks pass.
             if (!IsHornet(body) || body.HasBuff(HornetBuffs.bindCooldownBuff)) return;
-            if (self.combinedHealthFraction >= 0.35f) return;
+            if (self.combinedHealthFraction >= HornetStaticValues.bindHealthThreshold) return;
             // The cap is 9, so Bind needs a full silk count. For example, at 30% health with 9
             // silk, silk drops to 0 and health rises to about 70%.
-            if (!HornetSilk.TrySpend(body, 9)) return;
+            if (!HornetSilk.TrySpend(body, HornetStaticValues.silkMax)) return;
 
-            self.HealFraction(0.4f, default);
-            body.AddTimedBuff(HornetBuffs.bindCooldownBuff, 8f);
+            self.HealFraction(HornetStaticValues.bindHealFraction, default);
+            body.AddTimedBuff(HornetBuffs.bindCooldownBuff, HornetStaticValues.bindCooldown);
             // Binding lasts 0.6 seconds as a marker, and the 8 second cooldown blocks any new Bind
             // until it expires.
             body.AddTimedBuff(HornetBuffs.bindingBuff, 0.6f);

@@ -21,7 +21,7 @@ namespace HornetMod.Survivors.Hornet
         {
             if (!NetworkServer.active || !body || amount <= 0) return;
             // Overflow is lost. For example, 8 silk plus 2 gives 9, not 10.
-            var total = UnityEngine.Mathf.Min(Get(body) + amount, 9);
+            var total = UnityEngine.Mathf.Min(Get(body) + amount, HornetStaticValues.silkMax);
             body.SetBuffCount(HornetBuffs.silkBuff.buffIndex, total);
         }
 
@@ -38,7 +38,7 @@ namespace HornetMod.Survivors.Hornet
 
     public class SilkSkillDef : RoR2.Skills.SkillDef
     {
-        public int silkCost = 4;
+        public int silkCost = HornetStaticValues.silkSkillCost;
 
         public override bool IsReady([JetBrains.Annotations.NotNull] GenericSkill skillSlot)
         {

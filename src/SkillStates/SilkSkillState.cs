@@ -11,7 +11,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
         // Live damage multiplier: the Shaman crest makes every silk skill hit 30% harder.
         protected float SilkDamageMultiplier { get; private set; } = 1f;
 
-        protected virtual int SilkCost => 4;
+        protected virtual int SilkCost => HornetStaticValues.silkSkillCost;
 
         public override void OnEnter()
         {
