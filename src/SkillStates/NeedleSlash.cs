@@ -50,7 +50,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
             this.animator = this.GetModelAnimator();
 
             this.isPogo = base.characterMotor && !base.characterMotor.isGrounded && base.inputBank
-                && base.inputBank.aimDirection.y < Mathf.Sin(-30f * Mathf.Deg2Rad);
+                && base.inputBank.aimDirection.y < Mathf.Sin(HornetStaticValues.pogoAimPitchThreshold * Mathf.Deg2Rad);
             this.duration = (this.isPogo ? 0.35f : this.profile.baseDuration) / this.attackSpeedStat;
             if (this.isPogo)
             {
@@ -65,7 +65,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
                 attacker = this.gameObject,
                 inflictor = this.gameObject,
                 teamIndex = base.GetTeam(),
-                damage = (this.isPogo ? 2.4f : this.profile.damageCoefficient) * this.damageStat,
+                damage = (this.isPogo ? HornetStaticValues.pogoDamageCoefficient : this.profile.damageCoefficient) * this.damageStat,
                 procCoefficient = 1f,
                 hitEffectPrefab = HornetAssets.needleHitEffect,
                 pushAwayForce = this.isPogo ? 0f : 300f,
@@ -118,8 +118,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
             if (this.isPogo && !this.bounced && this.isAuthority && base.characterMotor && base.inputBank)
             {
                 // Dive along the aim until the swing connects (see OnHitAuthority).
-                const float pogoSpeed = 26f;
-                base.characterMotor.velocity = base.inputBank.aimDirection.normalized * pogoSpeed;
+                base.characterMotor.velocity = base.inputBank.aimDirection.normalized * HornetStaticValues.pogoDiveSpeed;
             }
 
             // The attack window.
@@ -184,7 +183,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
                 if (!this.bounced && base.characterMotor)
                 {
                     this.bounced = true;
-                    base.characterMotor.velocity.y = 17f;
+                    base.characterMotor.velocity.y = HornetStaticValues.pogoBounceVelocity;
                     base.characterMotor.jumpCount = 0;
                     this.stopwatch = Mathf.Max(this.stopwatch, this.duration * earlyExitFraction);
                 }
@@ -247,7 +246,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
     {
         protected override CrestProfile Profile => new CrestProfile
         {
-            damageCoefficient = 2.2f, baseDuration = 0.45f, hitboxGroup = "NeedleGroup", hits = 1,
+            damageCoefficient = HornetStaticValues.hunterDamageCoefficient, baseDuration = 0.45f, hitboxGroup = "NeedleGroup", hits = 1,
         };
     }
 
@@ -256,7 +255,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
     {
         protected override CrestProfile Profile => new CrestProfile
         {
-            damageCoefficient = 3.4f, baseDuration = 0.75f, hitboxGroup = "WideGroup", hits = 1,
+            damageCoefficient = HornetStaticValues.reaperDamageCoefficient, baseDuration = 0.75f, hitboxGroup = "WideGroup", hits = 1,
             doubleSilk = true, wideSwing = true,
         };
     }
@@ -266,8 +265,8 @@ namespace HornetMod.Survivors.Hornet.SkillStates
     {
         protected override CrestProfile Profile => new CrestProfile
         {
-            damageCoefficient = 1.5f, baseDuration = 0.28f, hitboxGroup = "ShortGroup", hits = 1,
-            bonusCrit = 25f,
+            damageCoefficient = HornetStaticValues.wandererDamageCoefficient, baseDuration = 0.28f, hitboxGroup = "ShortGroup", hits = 1,
+            bonusCrit = HornetStaticValues.wandererBonusCritChance,
         };
     }
 
@@ -276,7 +275,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
     {
         protected override CrestProfile Profile => new CrestProfile
         {
-            damageCoefficient = 2.4f, baseDuration = 0.5f, hitboxGroup = "NeedleGroup", hits = 1,
+            damageCoefficient = HornetStaticValues.beastDamageCoefficient, baseDuration = 0.5f, hitboxGroup = "NeedleGroup", hits = 1,
             leech = true, wideSwing = true,
         };
     }
@@ -286,7 +285,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
     {
         protected override CrestProfile Profile => new CrestProfile
         {
-            damageCoefficient = 2.6f, baseDuration = 0.55f, hitboxGroup = "LongGroup", hits = 1,
+            damageCoefficient = HornetStaticValues.witchDamageCoefficient, baseDuration = 0.55f, hitboxGroup = "LongGroup", hits = 1,
         };
     }
 
@@ -295,7 +294,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
     {
         protected override CrestProfile Profile => new CrestProfile
         {
-            damageCoefficient = 0.9f, baseDuration = 0.5f, hitboxGroup = "LongGroup", hits = 3,
+            damageCoefficient = HornetStaticValues.architectDamageCoefficient, baseDuration = 0.5f, hitboxGroup = "LongGroup", hits = HornetStaticValues.architectHits,
         };
     }
 
@@ -304,7 +303,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
     {
         protected override CrestProfile Profile => new CrestProfile
         {
-            damageCoefficient = 1.8f, baseDuration = 0.45f, hitboxGroup = "NeedleGroup", hits = 1,
+            damageCoefficient = HornetStaticValues.shamanDamageCoefficient, baseDuration = 0.45f, hitboxGroup = "NeedleGroup", hits = 1,
         };
     }
 }
