@@ -18,7 +18,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
 
             if (NetworkServer.active)
             {
-                characterBody.AddTimedBuff(HornetBuffs.parryStanceBuff, 0.4f);
+                characterBody.AddTimedBuff(HornetBuffs.parryStanceBuff, HornetStaticValues.crossStitchParryWindow);
             }
         }
 

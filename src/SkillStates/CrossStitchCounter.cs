@@ -10,7 +10,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
     // The parry counter: a wide dashing cut, struck twice, with brief invincibility.
     public class CrossStitchCounter : BaseSkillState
     {
-        private const float duration = 0.35f;
+        private const float duration = HornetStaticValues.crossStitchInvulnerability;
 
         private Vector3 direction;
         private OverlapAttack attack;

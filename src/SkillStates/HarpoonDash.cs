@@ -24,7 +24,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
             {
                 Ray aim = base.GetAimRay();
                 int mask = LayerIndex.world.mask | LayerIndex.entityPrecise.mask;
-                if (Physics.Raycast(aim, out RaycastHit hit, 45f, mask, QueryTriggerInteraction.Ignore))
+                if (Physics.Raycast(aim, out RaycastHit hit, HornetStaticValues.harpoonRange, mask, QueryTriggerInteraction.Ignore))
                 {
                     this.hasTarget = true;
                     this.targetPoint = hit.point - aim.direction * 1.5f;
@@ -52,14 +52,14 @@ namespace HornetMod.Survivors.Hornet.SkillStates
             }
 
             Vector3 offset = this.targetPoint - base.transform.position;
-            float step = 70f * Time.fixedDeltaTime;
+            float step = HornetStaticValues.harpoonSpeed * Time.fixedDeltaTime;
 
-            bool arrived = offset.magnitude <= step || base.fixedAge >= 0.6f;
+            bool arrived = offset.magnitude <= step || base.fixedAge >= HornetStaticValues.harpoonMaxDuration;
 
             if (base.characterMotor)
             {
                 base.characterMotor.Motor.ForceUnground(0.1f);
-                base.characterMotor.velocity = arrived ? Vector3.zero : offset.normalized * 70f;
+                base.characterMotor.velocity = arrived ? Vector3.zero : offset.normalized * HornetStaticValues.harpoonSpeed;
             }
 
             if (arrived)
@@ -89,7 +89,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
                 teamIndex = base.GetTeam(),
                 position = base.characterBody.corePosition,
                 radius = 5f,
-                baseDamage = 3f * base.damageStat,
+                baseDamage = HornetStaticValues.harpoonDamageCoefficient * base.damageStat,
                 procCoefficient = 1f,
                 falloffModel = BlastAttack.FalloffModel.None,
                 crit = base.RollCrit(),

@@ -48,14 +48,14 @@ namespace HornetMod.Survivors.Hornet.SkillStates
             }
 
             var aim = base.GetAimRay();
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < HornetStaticValues.paleNailsCount; i++)
             {
                 Quaternion rot = Util.QuaternionSafeLookRotation(
                     Quaternion.AngleAxis((i - 1f) * 15f, Vector3.up) * aim.direction);
 
                 ProjectileManager.instance.FireProjectile(
                     HornetAssets.paleNailProjectile, aim.origin + Vector3.up * 0.6f, rot,
-                    this.gameObject, 4.5f * this.SilkDamageMultiplier * this.damageStat, 200f, base.RollCrit());
+                    this.gameObject, HornetStaticValues.paleNailsDamageCoefficient * this.SilkDamageMultiplier * this.damageStat, 200f, base.RollCrit());
             }
         }
     }
@@ -85,9 +85,9 @@ namespace HornetMod.Survivors.Hornet.SkillStates
             }
 
             this.waveTimer -= Time.fixedDeltaTime;
-            if (this.wavesFired < 3 && this.waveTimer <= 0f)
+            if (this.wavesFired < HornetStaticValues.runeRageWaves && this.waveTimer <= 0f)
             {
-                this.waveTimer = 0.3f;
+                this.waveTimer = HornetStaticValues.runeRageWaveInterval;
                 this.wavesFired++;
                 if (this.isAuthority)
                 {
@@ -95,7 +95,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
                 }
             }
 
-            if (this.isAuthority && this.wavesFired >= 3 && this.waveTimer <= 0f)
+            if (this.isAuthority && this.wavesFired >= HornetStaticValues.runeRageWaves && this.waveTimer <= 0f)
             {
                 this.outer.SetNextStateToMain();
             }
@@ -107,9 +107,9 @@ namespace HornetMod.Survivors.Hornet.SkillStates
         {
             var origin = base.characterBody.footPosition;
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < HornetStaticValues.runeRageBlastsPerWave; i++)
             {
-                var offset = Random.insideUnitCircle.normalized * Random.Range(7f, 16f);
+                var offset = Random.insideUnitCircle.normalized * Random.Range(HornetStaticValues.runeRageMinRadius, HornetStaticValues.runeRageMaxRadius);
                 var point = origin + new Vector3(offset.x, 0f, offset.y);
 
                 // Settle on the floor below the spark when there is one.
@@ -124,7 +124,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
                     EffectManager.SpawnEffect(HornetAssets.runeBlastEffect, new EffectData
                     {
                         origin = point,
-                        scale = 5f, // match the blast radius
+                        scale = HornetStaticValues.runeRageBlastRadius, // match the blast radius
                     }, true);
                 }
 
@@ -134,8 +134,8 @@ namespace HornetMod.Survivors.Hornet.SkillStates
                     inflictor = this.gameObject,
                     teamIndex = base.GetTeam(),
                     position = point,
-                    radius = 5f,
-                    baseDamage = 3.5f * this.SilkDamageMultiplier * base.damageStat,
+                    radius = HornetStaticValues.runeRageBlastRadius,
+                    baseDamage = HornetStaticValues.runeRageDamageCoefficient * this.SilkDamageMultiplier * base.damageStat,
                     procCoefficient = 0.7f,
                     falloffModel = BlastAttack.FalloffModel.None,
                     crit = base.RollCrit(),

@@ -21,8 +21,8 @@ namespace HornetMod.Survivors.Hornet.SkillStates
                 this.dashDirection = this.PickDirection();
             }
 
-            this.speed = this.moveSpeedStat * 6f;
-            this.PlayAnimation("FullBody, Override", "Dash", "Dash.playbackRate", 0.2f);
+            this.speed = this.moveSpeedStat * HornetStaticValues.dashSpeedCoefficient;
+            this.PlayAnimation("FullBody, Override", "Dash", "Dash.playbackRate", HornetStaticValues.dashDuration);
             HornetSounds.Play("Play_Hornet_Dash", this.gameObject);
             if (HornetAssets.dashEffect)
             {
@@ -80,7 +80,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
                 }
             }
 
-            if (base.isAuthority && base.fixedAge >= 0.2f)
+            if (base.isAuthority && base.fixedAge >= HornetStaticValues.dashDuration)
             {
                 this.outer.SetNextStateToMain();
             }

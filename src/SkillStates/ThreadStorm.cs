@@ -15,7 +15,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
         {
             base.OnEnter();
 
-            this.duration = 1.2f;
+            this.duration = HornetStaticValues.threadStormDuration;
             this.PlayAnimation("FullBody, Override", "ThreadStorm");
             HornetSounds.Play("Play_Hornet_ThreadStorm", this.gameObject);
         }
@@ -30,15 +30,15 @@ namespace HornetMod.Survivors.Hornet.SkillStates
                 base.characterMotor.velocity.y = Mathf.Max(base.characterMotor.velocity.y, 0f);
             }
 
-            if (base.isAuthority && base.IsKeyDownAuthority() && duration < 2f)
+            if (base.isAuthority && base.IsKeyDownAuthority() && duration < HornetStaticValues.threadStormMaxDuration)
             {
-                duration = Mathf.Min(duration + 0.2f * Time.fixedDeltaTime / 0.2f, 2f);
+                duration = Mathf.Min(duration + HornetStaticValues.threadStormExtend * Time.fixedDeltaTime / HornetStaticValues.threadStormTickInterval, HornetStaticValues.threadStormMaxDuration);
             }
 
             tickTimer -= Time.fixedDeltaTime;
             if (tickTimer <= 0f)
             {
-                tickTimer += 0.2f / this.attackSpeedStat;
+                tickTimer += HornetStaticValues.threadStormTickInterval / this.attackSpeedStat;
                 Tick();
             }
 
@@ -74,8 +74,8 @@ namespace HornetMod.Survivors.Hornet.SkillStates
                 inflictor = this.gameObject,
                 teamIndex = base.GetTeam(),
                 position = base.characterBody.corePosition,
-                radius = 8f,
-                baseDamage = 1.4f * this.SilkDamageMultiplier * base.damageStat,
+                radius = HornetStaticValues.threadStormRadius,
+                baseDamage = HornetStaticValues.threadStormDamageCoefficient * this.SilkDamageMultiplier * base.damageStat,
                 procCoefficient = 0.5f,
                 falloffModel = BlastAttack.FalloffModel.None,
                 crit = base.RollCrit(),
