@@ -42,8 +42,7 @@ namespace HornetMod.Survivors.Hornet
         {
             // WaitForCompletion blocks until the load ends, so Init finishes with every field
             // already set or left empty.
-            var op = Addressables.LoadAssetAsync<GameObject>(key);
-            var prefab = op.WaitForCompletion();
+            var prefab = Addressables.LoadAssetAsync<GameObject>(key).WaitForCompletion();
             // A missing key is only logged, and the empty result is still returned and stored.
             if (!prefab) Log.Error("Hornet: missing vanilla asset " + key);
             return prefab;
@@ -62,7 +61,7 @@ namespace HornetMod.Survivors.Hornet
             dashEffect = LoadAddressable("RoR2/Base/Huntress/HuntressBlinkEffect.prefab");
 
             // silk spear trail: cloned tracer line recolored
-            silkSpearTracer = global::HornetMod.Modules.Asset.CloneTracer("TracerHuntressSnipe", "HornetSilkSpearTracer");
+            silkSpearTracer = Modules.Asset.CloneTracer("TracerHuntressSnipe", "HornetSilkSpearTracer");
             if (silkSpearTracer)
             {
                 foreach (var lr in silkSpearTracer.GetComponentsInChildren<LineRenderer>(true))

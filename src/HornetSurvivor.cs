@@ -182,7 +182,7 @@ namespace HornetMod.Survivors.Hornet
             child.SetParent(parent, false);
             child.localPosition = localPosition;
 
-            var pairs = new System.Collections.Generic.List<ChildLocator.NameTransformPair>(locator.transformPairs ?? System.Array.Empty<ChildLocator.NameTransformPair>());
+            var pairs = new List<ChildLocator.NameTransformPair>(locator.transformPairs ?? System.Array.Empty<ChildLocator.NameTransformPair>());
             pairs.Add(new ChildLocator.NameTransformPair { name = childName, transform = child });
             locator.transformPairs = pairs.ToArray();
         }

@@ -13,7 +13,7 @@ namespace HornetMod.Survivors.Hornet
 
         public static void Init()
         {
-            masterySkinUnlockableDef = Modules.Content.CreateAndAddUnlockbleDef(HornetSurvivor.HORNET_PREFIX + "masteryUnlockable", Modules.Tokens.GetAchievementNameToken(HornetSurvivor.HORNET_PREFIX + "masteryAchievement"), HornetMod.Modules.Characters.CharacterBase<HornetSurvivor>.instance.assetBundle.LoadAsset<Sprite>("texMasteryAchievement"));
+            masterySkinUnlockableDef = Modules.Content.CreateAndAddUnlockbleDef(HornetSurvivor.HORNET_PREFIX + "masteryUnlockable", Modules.Tokens.GetAchievementNameToken(HornetSurvivor.HORNET_PREFIX + "masteryAchievement"), CharacterBase<HornetSurvivor>.instance.assetBundle.LoadAsset<Sprite>("texMasteryAchievement"));
         }
     }
 }

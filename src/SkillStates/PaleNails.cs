@@ -114,7 +114,7 @@ namespace HornetMod.Survivors.Hornet.SkillStates
 
                 // Settle on the floor below the spark when there is one.
                 if (Physics.Raycast(point + Vector3.up * 10f, Vector3.down, out var hit,
-                    30f, (int)LayerIndex.world.mask, QueryTriggerInteraction.Ignore))
+                    30f, LayerIndex.world.mask, QueryTriggerInteraction.Ignore))
                 {
                     point = hit.point;
                 }
