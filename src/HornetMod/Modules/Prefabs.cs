@@ -89,12 +89,12 @@ namespace HornetMod.Modules
             }
         }
 
-        internal static EntityStateMachine AddMainEntityStateMachine(GameObject bodyPrefab, string machineName, Type mainStateType, Type initalStateType)
+        internal static EntityStateMachine AddMainEntityStateMachine(GameObject bodyPrefab, string machineName, Type mainStateType, Type initialStateType)
         {
             EntityStateMachine entityStateMachine = bodyPrefab.AddComponent<EntityStateMachine>();
             entityStateMachine.customName = machineName;
             entityStateMachine.mainStateType = new SerializableEntityStateType(mainStateType);
-            entityStateMachine.initialStateType = new SerializableEntityStateType(initalStateType);
+            entityStateMachine.initialStateType = new SerializableEntityStateType(initialStateType);
             return entityStateMachine;
         }
 
